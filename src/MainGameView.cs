@@ -290,6 +290,13 @@ public class MainGameView : MonoBehaviour {
                 Util.Singleton<GameManager>.Instance.OnPause();
                 
 
+                // The high score is only compared and stored on a win.
+                if (m_scoreVal > Util.Singleton<GameManager>.Instance.m_UserInfo.m_hightSrc)
+                {
+                    Util.Singleton<GameManager>.Instance.m_UserInfo.m_hightSrc = m_scoreVal;
+                    Util.Singleton<GameManager>.Instance.OnPause();
+                }
+
                 m_WinView.gameObject.SetActive(true);
                 m_WinView.showEf();
 
@@ -320,12 +327,6 @@ public class MainGameView : MonoBehaviour {
                 mm.transform.localPosition = new Vector3(0, 0, 0);
                 mm.transform.localScale = new Vector3(2, 2, 2);
 
-                // The high score is only compared and stored on a win.
-                if (m_scoreVal > Util.Singleton<GameManager>.Instance.m_UserInfo.m_hightSrc)
-                {
-                    Util.Singleton<GameManager>.Instance.m_UserInfo.m_hightSrc = m_scoreVal;
-                    Util.Singleton<GameManager>.Instance.OnPause();
-                }
             }
         }
         else

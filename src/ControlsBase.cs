@@ -1,0 +1,3 @@
+public class ControlsBase<T> : Util.Singleton<T> where T : new()
+{
+}
