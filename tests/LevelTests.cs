@@ -69,4 +69,51 @@ public class LevelTests
         Assert.Equal((broken / 130f).ToString("0.00", CultureInfo.InvariantCulture), Play.value(after, "slider"));
         Assert.All(Enumerable.Range(0, 10).SelectMany(f => Enumerable.Range(0, 16).Where(i => Play.floors(after)[f][i] == 'x').Select(i => Play.floors(s)[f][i])), c => Assert.Equal(colour, c));
     }
+
+    [Fact]
+    public void clearingAFloorActivatesTheNextAndLowersTheCamera()
+    {
+        using Play p = new Play();
+        p.start();
+        p.run(Play.many("ground", 9, 16).ToArray());
+        p.run("wait 1.5");
+        string s = p.show();
+        Assert.Equal("12%", Play.value(s, "text percent"));
+        Assert.True(Play.floors(s)[1].All(char.IsLower));
+        Assert.StartsWith("height 10.6", Play.value(s, "camera"));
+    }
+
+    [Fact]
+    public void unlimitedAmmoFromAnAdShootsWithoutUsingBallsForTenSeconds()
+    {
+        using Play p = new Play();
+        p.run("click start");
+        Assert.Equal("disabled", Play.value(p.show(), "tool"));
+        p.run("wait 1.2");
+        Assert.Equal("enabled, ad logo", Play.value(p.show(), "tool"));
+        p.run("click tool", "tap 360 640", "tap 360 640");
+        string s = p.show();
+        Assert.Equal("showRwAd(3) UseTools(无限弹药激励)", Play.value(s, "android"));
+        Assert.Contains("m_tool1Nums=0", s);
+        Assert.EndsWith("left 19, flying 2", Play.value(s, "ball"));
+        Assert.Matches("^9\\.[89]s$", Play.value(s, "text ammo time"));
+        p.run("wait 10", "tap 360 640");
+        s = p.show();
+        Assert.DoesNotContain("timer ammo", s);
+        Assert.EndsWith("left 18, flying 3", Play.value(s, "ball"));
+    }
+
+    [Fact]
+    public void pausePanelStopsGameTimeUntilClosed()
+    {
+        using Play p = new Play();
+        p.run("click start", "click pause", "wait 2");
+        string s = p.show();
+        Assert.Equal("game sys", Play.value(s, "panels"));
+        Assert.StartsWith("height 7.0", Play.value(s, "camera"));
+        p.run("click resume", "wait 1.2");
+        s = p.show();
+        Assert.Equal("game", Play.value(s, "panels"));
+        Assert.StartsWith("height 14.2", Play.value(s, "camera"));
+    }
 }
