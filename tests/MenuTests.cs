@@ -78,25 +78,19 @@ public class MenuTests
     [Fact]
     public void settingsLevelAndBestScoreSurviveARestart()
     {
-        string dir;
-        using (Play p = new Play())
-        {
-            dir = p.m_dir;
-            p.run("click sys", "click sound", "click shake");
-            string s = p.start();
-            p.run("tap 360 640", "hit " + Play.tile(s, Play.ball(s)), "wait 1");
-            p.run(Play.many("ground", 9, 160).ToArray());
-            p.show();
-        }
-        using (Play p = new Play(dir))
-        {
-            string s = p.show();
-            Assert.Matches("Highest Score: [1-9]", s);
-            Assert.Equal("none", Play.value(s, "music"));
-            p.run("click sys", "click start");
-            s = p.show();
-            Assert.Contains("shake=btn_zhendong sound=btn_music_d ", s);
-            Assert.Equal("2", Play.value(s, "text level"));
-        }
+        using Play first = new Play();
+        first.run("click sys", "click sound", "click shake");
+        string s = first.start();
+        first.run("tap 360 640", "hit " + Play.tile(s, Play.ball(s)), "wait 1");
+        first.run(Play.many("ground", 9, 160).ToArray());
+        first.show();
+        using Play p = new Play(first.m_dir);
+        s = p.show();
+        Assert.Matches("Highest Score: [1-9]", s);
+        Assert.Equal("none", Play.value(s, "music"));
+        p.run("click sys", "click start");
+        s = p.show();
+        Assert.Contains("shake=btn_zhendong sound=btn_music_d ", s);
+        Assert.Equal("2", Play.value(s, "text level"));
     }
 }

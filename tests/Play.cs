@@ -12,11 +12,13 @@ public class Play : IDisposable
 {
     public static readonly string[] s_colors = { "blue", "red", "cyan", "yellow", "pink", "purple" };
     public string m_dir;
+    bool m_ownDir;
     Process m_process;
     StringBuilder m_errors = new StringBuilder();
 
     public Play(string dir = null)
     {
+        m_ownDir = dir == null;
         m_dir = dir ?? Directory.CreateTempSubdirectory("tower").FullName;
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
         {
@@ -63,6 +65,10 @@ public class Play : IDisposable
     {
         m_process.StandardInput.Close();
         m_process.WaitForExit();
+        if (m_ownDir)
+        {
+            Directory.Delete(m_dir, true);
+        }
         Assert.Equal("", m_errors.ToString());
     }
 
