@@ -14,6 +14,13 @@ public class EndTests
         return p.show();
     }
 
+    // Every ball of level 1 shot.
+    static void shootAll(Play p)
+    {
+        p.start();
+        p.run(Enumerable.Repeat("tap 360 640", 20).ToArray());
+    }
+
     [Fact]
     public void winningShowsTheBestScoreAndSavesTheNextLevel()
     {
@@ -65,8 +72,7 @@ public class EndTests
     public void runningOutOfBallsCountsDownToTheFailPanel()
     {
         using Play p = new Play();
-        p.start();
-        p.run(Enumerable.Repeat("tap 360 640", 20).ToArray());
+        shootAll(p);
         p.run("wait 2.9");
         string s = p.show();
         Assert.Equal("game", Play.value(s, "panels"));
@@ -85,8 +91,7 @@ public class EndTests
     public void reviveGivesThreeBallsAndCancelsTheTimeout()
     {
         using Play p = new Play();
-        p.start();
-        p.run(Enumerable.Repeat("tap 360 640", 20).ToArray());
+        shootAll(p);
         p.run("wait 3.5", "click revive");
         string s = p.show();
         Assert.Equal("showRwAd(3) UseTools(复活)", Play.value(s, "android"));
@@ -102,8 +107,7 @@ public class EndTests
         foreach (string giveUp in new[] { "click close", "wait 5" })
         {
             using Play p = new Play();
-            p.start();
-            p.run(Enumerable.Repeat("tap 360 640", 20).ToArray());
+            shootAll(p);
             p.run("wait 3.5", giveUp, "wait 0.2");
             string s = p.show();
             Assert.Equal("UseTools(失败插屏) showIntAd(4)", Play.value(s, "android"));

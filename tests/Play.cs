@@ -89,10 +89,10 @@ public class Play : IDisposable
     }
 
     // A tile whose letter is (or is not) the given one, on the given floors.
-    public static string tile(string shown, char letter, bool same = true, int lowest = 0)
+    public static string tile(string shown, char letter, bool same = true)
     {
         string[] tower = floors(shown);
-        for (int f = tower.Length - 1; f >= lowest; f--)
+        for (int f = tower.Length - 1; f >= 0; f--)
         {
             int i = tower[f].IndexOf(tower[f].FirstOrDefault(c => (c == letter) == same && char.IsLetter(c)));
             if (i >= 0)
