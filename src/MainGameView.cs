@@ -326,7 +326,6 @@ public class MainGameView : MonoBehaviour {
                 mm.transform.SetParent(m_trapBg);
                 mm.transform.localPosition = new Vector3(0, 0, 0);
                 mm.transform.localScale = new Vector3(2, 2, 2);
-
             }
         }
         else
