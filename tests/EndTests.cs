@@ -4,16 +4,6 @@ using Xunit;
 
 public class EndTests
 {
-    // Wins level 1 with a score: one group broken by a ball, the rest landed on the ground.
-    static string win(Play p)
-    {
-        string s = p.start();
-        p.run("tap 360 640", "hit " + Play.tile(s, Play.ball(s)), "wait 1");
-        p.run(Play.many("ground", 9, 160).ToArray());
-        p.run("wait 1");
-        return p.show();
-    }
-
     // Every ball of level 1 shot.
     static void shootAll(Play p)
     {
@@ -25,7 +15,7 @@ public class EndTests
     public void winningShowsTheBestScoreAndSavesTheNextLevel()
     {
         using Play p = new Play();
-        string s = win(p);
+        string s = p.win();
         string score = Play.value(s, "text score");
         Assert.Equal("game win", Play.value(s, "panels"));
         Assert.Equal("Highest Score: " + score, Play.value(s, "text win best"));
@@ -39,7 +29,7 @@ public class EndTests
     public void nextShowsAnAdAndStartsATallerLevel()
     {
         using Play p = new Play();
-        win(p);
+        p.win();
         p.run("click next", "wait 0.2");
         string s = p.show();
         Assert.Equal("UseTools(胜利插屏) showIntAd(4)", Play.value(s, "android"));
@@ -54,7 +44,7 @@ public class EndTests
     public void rewardSavesAnAmmoUseThatTheToolSpends()
     {
         using Play p = new Play();
-        win(p);
+        p.win();
         p.run("click reward", "wait 0.2");
         string s = p.show();
         Assert.Equal("showRwAd(3) UseTools(胜利奖励)", Play.value(s, "android"));

@@ -80,12 +80,9 @@ public class MenuTests
     {
         using Play first = new Play();
         first.run("click sys", "click sound", "click shake");
-        string s = first.start();
-        first.run("tap 360 640", "hit " + Play.tile(s, Play.ball(s)), "wait 1");
-        first.run(Play.many("ground", 9, 160).ToArray());
-        first.show();
+        first.win();
         using Play p = new Play(first.m_dir);
-        s = p.show();
+        string s = p.show();
         Assert.Matches("Highest Score: [1-9]", s);
         Assert.Equal("none", Play.value(s, "music"));
         p.run("click sys", "click start");

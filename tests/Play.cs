@@ -61,6 +61,16 @@ public class Play : IDisposable
         return show();
     }
 
+    // Wins level 1 with a score: one group broken by a ball, the rest landed on the ground.
+    public string win()
+    {
+        string s = start();
+        run("tap 360 640", "hit " + tile(s, ball(s)), "wait 1");
+        run(many("ground", 9, 160).ToArray());
+        run("wait 1");
+        return show();
+    }
+
     public void Dispose()
     {
         m_process.StandardInput.Close();
