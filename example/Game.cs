@@ -184,7 +184,8 @@ public class Game
     void step()
     {
         PlayerLoop.Step(c_frame);
-        TrapGroupView group = m_game.m_trapBg.gameObject.GetComponentInChildren<TrapGroupView>();
+        Transform tower = m_game.m_trapBg;
+        TrapGroupView group = tower.childCount == 0 ? null : tower.GetChild(tower.childCount - 1).GetComponent<TrapGroupView>();
         if (group == m_group || group == null)
         {
             return;
