@@ -173,6 +173,8 @@ public class MainGameView : MonoBehaviour {
 
         m_isAddTxt = false;
         m_AddTxtTimes = 0;
+        m_scoreVal = 0;
+        m_missscoreTxt.text = "0";
     }
 
     public void startGameView(int mod, int lv)
@@ -390,6 +392,7 @@ public class MainGameView : MonoBehaviour {
             m_timeSp.DOFillAmount(1.0f, 3.0f);
 
             Invoke("gameFail", 3.0f);
+            Util.Singleton<GameManager>.Instance.m_ballNum--;
             return;
         }
 
@@ -537,9 +540,9 @@ public class MainGameView : MonoBehaviour {
         int bfb = (int)(pres*100);
         m_SliderTxt.text = bfb + "%";
 
-        // The win fires once fewer than 30 traps remain, so the last 30 never need to be
-        // destroyed. m_isEnd stops any later breaks from moving the bar again.
-        if (m_trapNums < 30)
+        // The win fires once 30 traps remain, as the bar reaches 100%, so the last 30 never need
+        // to be destroyed. m_isEnd stops any later breaks from moving the bar again.
+        if (m_trapNums <= 30)
         {
             endGameView(true);
         }
@@ -767,9 +770,9 @@ public class MainGameView : MonoBehaviour {
         
         if(m_txtSeq != null)
         {
-            // The previous pulse is paused, so the text does not keep growing from repeated scale
+            // The previous pulse is killed, so the text does not keep growing from repeated scale
             // tweens.
-            m_txtSeq.Pause();
+            m_txtSeq.Kill();
             m_missscoreTxt.transform.DOPause();
         }
 

@@ -63,15 +63,18 @@ public class EndTests
     {
         using Play p = new Play();
         shootAll(p);
-        p.run("wait 2.9");
+        p.run("wait 1.5");
+        p.show();
+        p.run("tap 360 640", "wait 1.4");
         string s = p.show();
         Assert.Equal("game", Play.value(s, "panels"));
         Assert.Contains("timer countdown fill: ", s);
+        Assert.Equal("", Play.value(s, "sounds"));
         p.run("wait 0.2");
         s = p.show();
         Assert.Equal("game fail", Play.value(s, "panels"));
         Assert.Equal("lose", Play.value(s, "sounds").Split(' ').Last());
-        p.run("wait 4.5");
+        p.run("wait 4.4");
         s = p.show();
         Assert.Equal("game fail", Play.value(s, "panels"));
         Assert.InRange(float.Parse(Play.value(s, "timer revive bar"), CultureInfo.InvariantCulture), 0.001f, 0.1f);

@@ -16,7 +16,7 @@ public class RuleTests
         p.run("tap 360 640", "hit 1 " + Play.floors(s)[1].IndexOf(char.ToUpper(Play.ball(s))));
         string after = p.show();
         Assert.Equal(0, Play.count(after, 'x'));
-        Assert.Equal("", Play.value(after, "text score"));
+        Assert.Equal("0", Play.value(after, "text score"));
     }
 
     [Fact]
@@ -45,7 +45,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void progressRunsOverTheTilesAboveThirtyAndTheWinComesBelow()
+    public void progressRunsOverTheTilesAboveThirtyAndTheWinComesAtThirty()
     {
         using Play p = new Play();
         p.start();
@@ -54,11 +54,11 @@ public class RuleTests
         string s = p.show();
         Assert.Equal("0.50", Play.value(s, "slider"));
         Assert.Equal("50%", Play.value(s, "text percent"));
-        p.run(Play.many("ground", 9, 130).Skip(65).ToArray());
+        p.run(Play.many("ground", 9, 129).Skip(65).ToArray());
         s = p.show();
         Assert.Equal("game", Play.value(s, "panels"));
-        Assert.Equal(130, Play.count(s, 'x'));
-        p.run(Play.many("ground", 9, 160).ToArray());
+        Assert.Equal(129, Play.count(s, 'x'));
+        p.run(Play.many("ground", 9, 130).Skip(129).ToArray());
         Assert.Equal("game win", Play.value(p.show(), "panels"));
     }
 }

@@ -40,6 +40,12 @@ namespace DG.Tweening
             m_paused = true;
         }
 
+        public void Kill()
+        {
+            Pause();
+            DOTween.s_tweens.Remove(this);
+        }
+
         // Plays deltaTime more seconds; true once every loop is done.
         internal bool update(float deltaTime)
         {
