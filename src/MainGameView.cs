@@ -210,12 +210,12 @@ public class MainGameView : MonoBehaviour {
 
         // The first 8 floors are already in view, so only the floors above them get scrolled
         // through. Each floor is 3.6 units high, and 7 is the camera's base height.
-        int floortmp = m_TrapGroupView.getFloorNums() -8;
+        int extraFloors = m_TrapGroupView.getFloorNums() -8;
 
         // Integer division gives one second, and one full turn of the tower, for every 8 extra
         // floors. For example, 20 extra floors give 20/8 + 1 = 3 seconds.
-        int time = (floortmp / 8) + 1;
-        m_cameraEff = DOTween.Sequence().Insert(0.0f, m_Camera.transform.DOLocalMoveY(floortmp * 3.6f + 7.0f, time).SetEase(Ease.InSine))
+        int time = (extraFloors / 8) + 1;
+        m_cameraEff = DOTween.Sequence().Insert(0.0f, m_Camera.transform.DOLocalMoveY(extraFloors * 3.6f + 7.0f, time).SetEase(Ease.InSine))
 
             .Insert(0.0f, m_cameraBg.transform.DOLocalRotate(new Vector3(0, 360 * time, 0), time, RotateMode.LocalAxisAdd).SetEase(Ease.InSine))
             ;
@@ -230,7 +230,7 @@ public class MainGameView : MonoBehaviour {
 
         // m_floors starts at the top floor. downCamera lowers it by one on each call, and once it
         // drops below zero the camera stops following.
-        m_floors = floortmp;
+        m_floors = extraFloors;
     }
 
     public void downCamera()
@@ -324,10 +324,10 @@ public class MainGameView : MonoBehaviour {
                 m_cameraEff = mySequence2;
 
 
-                GameObject mm = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/fx/presentblast"));
-                mm.transform.SetParent(m_trapBg);
-                mm.transform.localPosition = new Vector3(0, 0, 0);
-                mm.transform.localScale = new Vector3(2, 2, 2);
+                GameObject blast = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/fx/presentblast"));
+                blast.transform.SetParent(m_trapBg);
+                blast.transform.localPosition = new Vector3(0, 0, 0);
+                blast.transform.localScale = new Vector3(2, 2, 2);
             }
         }
         else
@@ -349,8 +349,8 @@ public class MainGameView : MonoBehaviour {
     {
         // The child count is read once before the loop. Destroy is deferred until the end of the
         // frame, so GetChild(i) still indexes the original children while the loop runs.
-        int ssa = tran.childCount;
-        for (int i = 0; i < ssa; i++)
+        int childCount = tran.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             if (tran.GetChild(i).transform != null)
             {
@@ -370,13 +370,13 @@ public class MainGameView : MonoBehaviour {
 
     void doAdd()
     {
-        GameObject Psa = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/MainGame/TrapGroup_a2"));
-        Psa.transform.SetParent(m_trapBg);
-        Psa.transform.localPosition = new Vector3(0, -10.0f, 0);
-        Psa.transform.localScale = new Vector3(1, 1, 1);
+        GameObject trapGroup = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/MainGame/TrapGroup_a2"));
+        trapGroup.transform.SetParent(m_trapBg);
+        trapGroup.transform.localPosition = new Vector3(0, -10.0f, 0);
+        trapGroup.transform.localScale = new Vector3(1, 1, 1);
 
-        Psa.GetComponent<TrapGroupView>().addTrap();
-        m_TrapGroupView = Psa.GetComponent<TrapGroupView>();
+        trapGroup.GetComponent<TrapGroupView>().addTrap();
+        m_TrapGroupView = trapGroup.GetComponent<TrapGroupView>();
     }
 
 
@@ -396,17 +396,17 @@ public class MainGameView : MonoBehaviour {
             return;
         }
 
-        int tps = Util.Singleton<GameManager>.Instance.getColorInd();
-        GameObject Psa = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Ball/bullet_01"));
+        int colorInd = Util.Singleton<GameManager>.Instance.getColorInd();
+        GameObject ball = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Ball/bullet_01"));
 
-        Psa.transform.SetParent(m_ballBg);
-        Psa.transform.localPosition = new Vector3(0, 0, 0);
-        Psa.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-        Psa.GetComponentInChildren<BallView>().setColor(tps);
+        ball.transform.SetParent(m_ballBg);
+        ball.transform.localPosition = new Vector3(0, 0, 0);
+        ball.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        ball.GetComponentInChildren<BallView>().setColor(colorInd);
 
-        Psa.transform.DOScale(1.0f, 0.2f).SetEase(Ease.Linear);
+        ball.transform.DOScale(1.0f, 0.2f).SetEase(Ease.Linear);
 
-        changeColor(tps);
+        changeColor(colorInd);
 
         // The label shows the count before this ball is taken, and the decrement happens after it.
         // The ball now sitting in the launcher is therefore included in the number shown.
@@ -416,7 +416,7 @@ public class MainGameView : MonoBehaviour {
         {
             Util.Singleton<GameManager>.Instance.m_ballNum--;
         }
-        m_ballNow = Psa;
+        m_ballNow = ball;
         m_ballRd = null;
     }
 
@@ -534,11 +534,11 @@ public class MainGameView : MonoBehaviour {
         // example, with trapNum 130, m_trapNumMax is 100, and after 50 breaks m_trapNums is 80,
         // which gives 1 - 50/100 = 0.5. If trapNum is 30, m_trapNumMax is zero, and the float
         // division then gives infinity or NaN instead of throwing.
-        float pres = 1 - (m_trapNums - 30) * 1.0f / (m_trapNumMax * 1.0f) ;
-        m_Slider.DOValue(pres,  0.5f);
+        float progress = 1 - (m_trapNums - 30) * 1.0f / (m_trapNumMax * 1.0f) ;
+        m_Slider.DOValue(progress,  0.5f);
 
-        int bfb = (int)(pres*100);
-        m_SliderTxt.text = bfb + "%";
+        int percent = (int)(progress*100);
+        m_SliderTxt.text = percent + "%";
 
         // The win fires once 30 traps remain, as the bar reaches 100%, so the last 30 never need
         // to be destroyed. m_isEnd stops any later breaks from moving the bar again.
@@ -642,16 +642,16 @@ public class MainGameView : MonoBehaviour {
         float c = 0.03f;
         // The tap offset from the screen centre is scaled to a range of ±20 horizontally and ±30
         // vertically. These values are added to the base force before it is multiplied.
-        float a = x / (screenWidth/2.0f) *20.0f;
+        float forceX = x / (screenWidth/2.0f) *20.0f;
         // 速度6
-        float b = y / (screenHeight/2.0f) * 30.0f;
+        float forceY = y / (screenHeight/2.0f) * 30.0f;
 
-        GameObject gb = getBallObj();
-        gb.transform.rotation = Quaternion.Euler(0, 0, 0);
-        gb.GetComponentsInChildren<Rigidbody>()[0].useGravity = true;
+        GameObject ball = getBallObj();
+        ball.transform.rotation = Quaternion.Euler(0, 0, 0);
+        ball.GetComponentsInChildren<Rigidbody>()[0].useGravity = true;
         // The direction is converted from this view's local space into world space. The large z
         // value pushes the ball forward, away from the camera.
-        gb.GetComponentsInChildren<Rigidbody>()[0].AddRelativeForce(transform.TransformDirection(new Vector3((0.0f + a) * 600.0f, (6.0f + b) * 680.0f, 33000.0f)));
+        ball.GetComponentsInChildren<Rigidbody>()[0].AddRelativeForce(transform.TransformDirection(new Vector3((0.0f + forceX) * 600.0f, (6.0f + forceY) * 680.0f, 33000.0f)));
 
         // The ball is moved under m_ballRunBg before addBall runs, so that the next ball becomes
         // m_ballNow. Destroying m_ballBg on a restart then does not remove balls already in
@@ -700,8 +700,8 @@ public class MainGameView : MonoBehaviour {
     // 点击屏幕
     public void onTouchEnter()
     {
-        Vector3 finsc = Input.mousePosition;
-        m_touchSPos = finsc;
+        Vector3 touchPos = Input.mousePosition;
+        m_touchSPos = touchPos;
 
         m_isMove = false;
         m_rotaVal = m_cameraBg.transform.localRotation.eulerAngles.y;
@@ -712,8 +712,8 @@ public class MainGameView : MonoBehaviour {
 
     public void onTouchMove()
     {
-        Vector3 finsc = Input.mousePosition;
-        Vector3 disV = finsc - m_touchSPos;
+        Vector3 touchPos = Input.mousePosition;
+        Vector3 disV = touchPos - m_touchSPos;
 
         if (!m_isMove)
         {
@@ -735,9 +735,9 @@ public class MainGameView : MonoBehaviour {
 
         // Each 720 pixels of horizontal drag turn the tower through one full 360 degrees. The turn
         // is applied on top of the angle recorded when the touch started.
-        float roveV = moveX / 720 * 360;
+        float turn = moveX / 720 * 360;
 
-        m_cameraBg.transform.localRotation = Quaternion.Euler(0, m_rotaVal + roveV, 0);
+        m_cameraBg.transform.localRotation = Quaternion.Euler(0, m_rotaVal + turn, 0);
     }
 
     public void onTouchClick()
@@ -783,20 +783,20 @@ public class MainGameView : MonoBehaviour {
 
         m_txtSeq = mySequence;
 
-        GameObject Psa = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/scoreEff"));
-        Psa.transform.SetParent(m_missscoreTxtBg);
+        GameObject scoreEff = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/scoreEff"));
+        scoreEff.transform.SetParent(m_missscoreTxtBg);
 
 
         // The popup is given a random horizontal offset in -100..99 and a vertical offset in
         // 0..29, so that stacked popups do not overlap exactly.
-        int fix1 = (int)(Random.value * 200) - 100;
-        int fix2 = (int)(Random.value * 30);
+        int offsetX = (int)(Random.value * 200) - 100;
+        int offsetY = (int)(Random.value * 30);
 
-        Psa.transform.localPosition = new Vector3(fix1, fix2, 0);
-        Psa.transform.localScale = new Vector3(1,1,1);
-        Psa.transform.localEulerAngles = Vector3.zero;
+        scoreEff.transform.localPosition = new Vector3(offsetX, offsetY, 0);
+        scoreEff.transform.localScale = new Vector3(1,1,1);
+        scoreEff.transform.localEulerAngles = Vector3.zero;
 
-        Psa.GetComponent<ScoreTxtView>().showView(1);
+        scoreEff.GetComponent<ScoreTxtView>().showView(1);
 
 
     }

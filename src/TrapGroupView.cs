@@ -38,9 +38,9 @@ public class TrapGroupView : MonoBehaviour
         m_lists = new List<GameObject>();
         m_floors = new List<TrapfloorView>();
 
-        int a = Util.Singleton<GameManager>.Instance.getFloorNums(Util.Singleton<GameManager>.Instance.m_UserInfo.m_missInd);
+        int floorNums = Util.Singleton<GameManager>.Instance.getFloorNums(Util.Singleton<GameManager>.Instance.m_UserInfo.m_missInd);
 
-        for (int j = 0; j < a; j++)
+        for (int j = 0; j < floorNums; j++)
         {
             GameObject trap = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/MainGame/trapGroupB"));
             trap.transform.SetParent(m_trapBg);

@@ -35,9 +35,9 @@ public class TrapView : MonoBehaviour
 
     void setColor()
     {
-        int a = Util.Singleton<GameManager>.Instance.getColorInd();
-        this.gameObject.GetComponent<MeshRenderer>().material.color = AppConst.m_STrapColors[a];
-        m_colorInd = a;
+        int colorInd = Util.Singleton<GameManager>.Instance.getColorInd();
+        this.gameObject.GetComponent<MeshRenderer>().material.color = AppConst.m_STrapColors[colorInd];
+        m_colorInd = colorInd;
     }
 
     public void initColor(){
@@ -149,10 +149,10 @@ public class TrapView : MonoBehaviour
 
         gameObj.GetComponentInChildren<Renderer>().material.color = AppConst.m_STrapColors[ind];
         
-        float aa = Random.value * 360;
-        float bb = Random.value * 360;
-        float cc = Random.value * 360;
-        gameObj.transform.localRotation = Quaternion.Euler(new Vector3(aa, bb, cc));
+        float angleX = Random.value * 360;
+        float angleY = Random.value * 360;
+        float angleZ = Random.value * 360;
+        gameObj.transform.localRotation = Quaternion.Euler(new Vector3(angleX, angleY, angleZ));
         Sequence sequence = DOTween.Sequence();
         // The blast object is removed after 1 second.
         sequence.AppendInterval(1);
