@@ -28,13 +28,11 @@ public class FailView : MonoBehaviour
 
     public void WinDoScale()
     {
-        Vector3 s = new Vector3(1f, 1f, 1f);
-        float t = 0.2f;
         // Starts almost invisible so the OutBack ease pops it up past full size before settling at
         // 1.
         m_obj.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
-        m_obj.DOScale(s, t).SetEase(Ease.OutBack);
+        m_obj.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack);
     }
 
     private void saveEnd()

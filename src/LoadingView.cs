@@ -14,7 +14,7 @@ public class LoadingView : MonoBehaviour
         // Resets to opaque white so a repeat call fades from full again rather than from the last
         // faded value.
         GetComponent<Image>().color = Color.white;
-        DG.Tweening.Sequence sequence = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
         sequence.Append(GetComponent<Image>().DOFade(0, 1f).SetEase(Ease.Linear));
         sequence.AppendCallback(() =>
         {

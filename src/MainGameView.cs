@@ -167,7 +167,7 @@ public class MainGameView : MonoBehaviour {
             m_cameraEff.Pause();
             m_cameraEff = null;
         }
-        m_cameraBg.transform.DOPause();
+        m_cameraBg.DOPause();
 
         m_SliderTxt.text = "0%";
 
@@ -202,7 +202,7 @@ public class MainGameView : MonoBehaviour {
         m_nowLvTxt.text = cNow + "";
         m_nextLvTxt.text = (cNow + 1) + "";
 
-        this.transform.gameObject.SetActive(true);
+        this.gameObject.SetActive(true);
 
         addBall();
 
@@ -217,7 +217,7 @@ public class MainGameView : MonoBehaviour {
         int time = (extraFloors / 8) + 1;
         m_cameraEff = DOTween.Sequence().Insert(0.0f, m_Camera.transform.DOLocalMoveY(extraFloors * 3.6f + 7.0f, time).SetEase(Ease.InSine))
 
-            .Insert(0.0f, m_cameraBg.transform.DOLocalRotate(new Vector3(0, 360 * time, 0), time, RotateMode.LocalAxisAdd).SetEase(Ease.InSine))
+            .Insert(0.0f, m_cameraBg.DOLocalRotate(new Vector3(0, 360 * time, 0), time, RotateMode.LocalAxisAdd).SetEase(Ease.InSine))
             ;
 
 
@@ -281,7 +281,7 @@ public class MainGameView : MonoBehaviour {
                 }
                 m_isEnd = true;
 
-                m_ballNow.gameObject.SetActive(false);
+                m_ballNow.SetActive(false);
                 m_ballNumTxt.gameObject.SetActive(false);
 
                 
@@ -315,7 +315,7 @@ public class MainGameView : MonoBehaviour {
 
                 Sequence  mySequence2 = DOTween.Sequence();
 
-                mySequence2.Append(m_cameraBg.transform.DORotate(new Vector3(0, 360, 0), 20, RotateMode.LocalAxisAdd).SetEase(Ease.Linear));
+                mySequence2.Append(m_cameraBg.DORotate(new Vector3(0, 360, 0), 20, RotateMode.LocalAxisAdd).SetEase(Ease.Linear));
                 mySequence2.SetEase(Ease.Linear);
                 mySequence2.SetLoops(-1);
 
@@ -352,7 +352,7 @@ public class MainGameView : MonoBehaviour {
         int childCount = tran.childCount;
         for (int i = 0; i < childCount; i++)
         {
-            if (tran.GetChild(i).transform != null)
+            if (tran.GetChild(i) != null)
             {
                 GameObject.Destroy(tran.GetChild(i).gameObject);
             }
@@ -534,7 +534,7 @@ public class MainGameView : MonoBehaviour {
         // example, with trapNum 130, m_trapNumMax is 100, and after 50 breaks m_trapNums is 80,
         // which gives 1 - 50/100 = 0.5. If trapNum is 30, m_trapNumMax is zero, and the float
         // division then gives infinity or NaN instead of throwing.
-        float progress = 1 - (m_trapNums - 30) * 1.0f / (m_trapNumMax * 1.0f) ;
+        float progress = 1 - (m_trapNums - 30) * 1.0f / m_trapNumMax;
         m_Slider.DOValue(progress,  0.5f);
 
         int percent = (int)(progress*100);
@@ -565,9 +565,7 @@ public class MainGameView : MonoBehaviour {
 
     public string getBallId()
     { 
-        string tp = "Prefab/Ball/bullet_01";
-
-        return tp;
+        return "Prefab/Ball/bullet_01";
     }
 
     public GameObject getBallObj()
@@ -639,7 +637,6 @@ public class MainGameView : MonoBehaviour {
         float x = (mousePosition.x - screenWidth / 2);
         float y = (mousePosition.y - screenHeight / 2);
 
-        float c = 0.03f;
         // The tap offset from the screen centre is scaled to a range of ±20 horizontally and ±30
         // vertically. These values are added to the base force before it is multiplied.
         float forceX = x / (screenWidth/2.0f) *20.0f;
@@ -689,7 +686,7 @@ public class MainGameView : MonoBehaviour {
         // used when a game starts.
         m_Camera.transform.localPosition = new Vector3(0, 1, -10);
 
-        this.transform.gameObject.SetActive(false);
+        this.gameObject.SetActive(false);
 
         MainMenuView.m_this.initView();
 
@@ -700,14 +697,13 @@ public class MainGameView : MonoBehaviour {
     // 点击屏幕
     public void onTouchEnter()
     {
-        Vector3 touchPos = Input.mousePosition;
-        m_touchSPos = touchPos;
+        m_touchSPos = Input.mousePosition;
 
         m_isMove = false;
-        m_rotaVal = m_cameraBg.transform.localRotation.eulerAngles.y;
+        m_rotaVal = m_cameraBg.localRotation.eulerAngles.y;
         // Pausing the tower's tweens stops the intro spin or the win spin from overriding the
         // angle set by the drag.
-        m_cameraBg.transform.DOPause();
+        m_cameraBg.DOPause();
     }
 
     public void onTouchMove()
@@ -737,7 +733,7 @@ public class MainGameView : MonoBehaviour {
         // is applied on top of the angle recorded when the touch started.
         float turn = moveX / 720 * 360;
 
-        m_cameraBg.transform.localRotation = Quaternion.Euler(0, m_rotaVal + turn, 0);
+        m_cameraBg.localRotation = Quaternion.Euler(0, m_rotaVal + turn, 0);
     }
 
     public void onTouchClick()

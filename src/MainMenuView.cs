@@ -64,7 +64,7 @@ public class MainMenuView : MonoBehaviour
     {
         // Each call shows the menu, hides the game view, resets and pauses the game, and refreshes
         // the best score text.
-        this.transform.gameObject.SetActive(true);
+        this.gameObject.SetActive(true);
 
         m_PublicView.gameObject.SetActive(true);
         m_MainGameView.gameObject.SetActive(false);
@@ -186,7 +186,7 @@ public class MainMenuView : MonoBehaviour
     public void clickStartMissGame()
     {
         AudioManager.PlayEffectAudio("click",false,false);
-        this.transform.gameObject.SetActive(false);
+        this.gameObject.SetActive(false);
         m_MainGameView.startGameView(1,1);
     }
 }

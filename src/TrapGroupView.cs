@@ -65,8 +65,8 @@ public class TrapGroupView : MonoBehaviour
             views[i].m_TrapGroupView = this;
 
             // Unity requires a convex MeshCollider for triggers and for non-kinematic rigidbodies.
-            views[i].m_trapColor.gameObject.GetComponent<MeshCollider>().enabled = true;
-            views[i].m_trapColor.gameObject.GetComponent<MeshCollider>().convex = true;
+            views[i].m_trapColor.GetComponent<MeshCollider>().enabled = true;
+            views[i].m_trapColor.GetComponent<MeshCollider>().convex = true;
         }
 
         // Passes the floor count and the count times 16; for example, 5 floors pass 5 and 80.
@@ -83,7 +83,7 @@ public class TrapGroupView : MonoBehaviour
             TrapView[] views = m_lists[i].GetComponentsInChildren<TrapView>();
             for (int j = 0; j < views.Length; j++)
             {
-               views[j].gameObject.GetComponent<TrapView>().initColor();
+               views[j].initColor();
             }
         }
     }
@@ -111,14 +111,14 @@ public class TrapGroupView : MonoBehaviour
             
             views[i].m_TrapGroupView = this;
 
-            views[i].m_trapColor.gameObject.SetActive(true);
-            views[i].m_trapColor.gameObject.GetComponent<MeshCollider>().enabled = true;
-            views[i].m_trapColor.gameObject.GetComponent<MeshCollider>().convex = true;
+            views[i].m_trapColor.SetActive(true);
+            views[i].m_trapColor.GetComponent<MeshCollider>().enabled = true;
+            views[i].m_trapColor.GetComponent<MeshCollider>().convex = true;
 
             if(m_ind == 0){
-                views[i].gameObject.GetComponent<TrapView>().setTp(true);
+                views[i].setTp(true);
             }else{
-                views[i].gameObject.GetComponent<TrapView>().setTp(false);
+                views[i].setTp(false);
                 views[i].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
                 views[i].GetComponent<Rigidbody>().useGravity = true;
                 views[i].GetComponent<Rigidbody>().isKinematic = false;
@@ -165,8 +165,8 @@ public class TrapGroupView : MonoBehaviour
             views[i].m_TrapGroupView = this;
 
             views[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
-            views[i].m_trapfw.gameObject.transform.SetParent(null);
-            Destroy(views[i].m_trapfw.gameObject);
+            views[i].m_trapfw.transform.SetParent(null);
+            Destroy(views[i].m_trapfw);
             views[i].m_trapfw = null;
         }
 

@@ -51,33 +51,32 @@ public class TrapView : MonoBehaviour
     /// </summary>
     public void setTp(bool isBt)
     {
-        int a = m_colorInd;
-        m_trapColor.gameObject.tag = "trap";
-        this.gameObject.GetComponent<MeshRenderer>().material.color = AppConst.m_STrapColors[a];
+        m_trapColor.tag = "trap";
+        this.gameObject.GetComponent<MeshRenderer>().material.color = AppConst.m_STrapColors[m_colorInd];
         m_isInit = true;
-        if (a == 0)
+        if (m_colorInd == 0)
         {
-            m_trapColor.gameObject.layer = 16;
+            m_trapColor.layer = 16;
         }
-        else if (a == 1)
+        else if (m_colorInd == 1)
         {
-            m_trapColor.gameObject.layer = 17;
+            m_trapColor.layer = 17;
         }
-        else if (a == 2)
+        else if (m_colorInd == 2)
         {
-            m_trapColor.gameObject.layer = 18;
+            m_trapColor.layer = 18;
         }
-        else if (a == 3)
+        else if (m_colorInd == 3)
         {
-            m_trapColor.gameObject.layer = 19;
+            m_trapColor.layer = 19;
         }
-        else if (a == 4)
+        else if (m_colorInd == 4)
         {
-            m_trapColor.gameObject.layer = 20;
+            m_trapColor.layer = 20;
         }
-        else if (a == 5)
+        else if (m_colorInd == 5)
         {
-            m_trapColor.gameObject.layer = 21;
+            m_trapColor.layer = 21;
         }
 
         this.gameObject.layer = 22;

@@ -25,14 +25,11 @@ public class WinView : MonoBehaviour
     public void WinDoScale()
     {
 
-        Vector3 v1 = new Vector3(1.0f, 1.0f, 1.0f);
-        float t = 0.2f;
-
         // Starts at 0.01 scale and grows to 1 in 0.2 seconds; OutBack overshoots slightly before
         // settling.
         m_obj.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
-        m_obj.DOScale(v1, t).SetEase(Ease.OutBack);
+        m_obj.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack);
 
 
     }
@@ -64,7 +61,7 @@ public class WinView : MonoBehaviour
     {
         // The ad is requested first, the panel is hidden, and moving on waits 0.1 seconds.
         showAd();
-        this.transform.gameObject.SetActive(false);
+        this.gameObject.SetActive(false);
         Invoke("showEnd",0.1f);
     }
 
@@ -77,7 +74,7 @@ public class WinView : MonoBehaviour
                             Util.Singleton<GameManager>.Instance.AddTools(1, 1);
                             
 
-                            this.transform.gameObject.SetActive(false);
+                            this.gameObject.SetActive(false);
                         Invoke("showEnd", 0.1f);
 
                             

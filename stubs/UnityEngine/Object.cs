@@ -90,11 +90,6 @@ namespace UnityEngine
             transform = (Transform)attach(new Transform());
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return m_active; }
