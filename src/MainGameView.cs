@@ -326,7 +326,7 @@ public class MainGameView : MonoBehaviour {
 
                 GameObject blast = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/fx/presentblast"));
                 blast.transform.SetParent(m_trapBg);
-                blast.transform.localPosition = new Vector3(0, 0, 0);
+                blast.transform.localPosition = Vector3.zero;
                 blast.transform.localScale = new Vector3(2, 2, 2);
             }
         }
@@ -373,7 +373,7 @@ public class MainGameView : MonoBehaviour {
         GameObject trapGroup = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/MainGame/TrapGroup_a2"));
         trapGroup.transform.SetParent(m_trapBg);
         trapGroup.transform.localPosition = new Vector3(0, -10.0f, 0);
-        trapGroup.transform.localScale = new Vector3(1, 1, 1);
+        trapGroup.transform.localScale = Vector3.one;
 
         trapGroup.GetComponent<TrapGroupView>().addTrap();
         m_TrapGroupView = trapGroup.GetComponent<TrapGroupView>();
@@ -400,7 +400,7 @@ public class MainGameView : MonoBehaviour {
         GameObject ball = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Ball/bullet_01"));
 
         ball.transform.SetParent(m_ballBg);
-        ball.transform.localPosition = new Vector3(0, 0, 0);
+        ball.transform.localPosition = Vector3.zero;
         ball.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         ball.GetComponentInChildren<BallView>().setColor(colorInd);
 
@@ -644,7 +644,7 @@ public class MainGameView : MonoBehaviour {
         float forceY = y / (screenHeight/2.0f) * 30.0f;
 
         GameObject ball = getBallObj();
-        ball.transform.rotation = Quaternion.Euler(0, 0, 0);
+        ball.transform.rotation = Quaternion.identity;
         ball.GetComponentsInChildren<Rigidbody>()[0].useGravity = true;
         // The direction is converted from this view's local space into world space. The large z
         // value pushes the ball forward, away from the camera.
@@ -789,7 +789,7 @@ public class MainGameView : MonoBehaviour {
         int offsetY = (int)(Random.value * 30);
 
         scoreEff.transform.localPosition = new Vector3(offsetX, offsetY, 0);
-        scoreEff.transform.localScale = new Vector3(1,1,1);
+        scoreEff.transform.localScale = Vector3.one;
         scoreEff.transform.localEulerAngles = Vector3.zero;
 
         scoreEff.GetComponent<ScoreTxtView>().showView(1);

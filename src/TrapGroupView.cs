@@ -45,7 +45,7 @@ public class TrapGroupView : MonoBehaviour
             GameObject trap = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/MainGame/trapGroupB"));
             trap.transform.SetParent(m_trapBg);
             trap.transform.localPosition = new Vector3(0, 3.6f * j, 0);
-            trap.transform.localScale = new Vector3(1, 1, 1);
+            trap.transform.localScale = Vector3.one;
 
             m_floors.Add(trap.GetComponent<TrapfloorView>());
             trap.GetComponent<TrapfloorView>().m_floorInd = j;

@@ -144,7 +144,7 @@ public class TrapView : MonoBehaviour
         // After SetParent(null), localPosition holds the tile's world position, and it is applied
         // as a local position under m_effBg.
         gameObj.transform.localPosition = this.transform.localPosition;
-        gameObj.transform.localScale = new Vector3(1, 1, 1);
+        gameObj.transform.localScale = Vector3.one;
 
         gameObj.GetComponentInChildren<Renderer>().material.color = AppConst.m_STrapColors[ind];
         
