@@ -46,10 +46,10 @@ public class TrapView : MonoBehaviour
 
     /// <summary>
     /// Restores the real colour after initColor blacked it out. The colour child goes on layer 16
-    /// to 21 for indices 0 to 5; any other index keeps its layer. A true isBt keeps the tile
+    /// to 21 for indices 0 to 5; any other index keeps its layer. A true isBottom keeps the tile
     /// kinematic.
     /// </summary>
-    public void setTp(bool isBt)
+    public void setTp(bool isBottom)
     {
         m_trapColor.tag = "trap";
         this.gameObject.GetComponent<MeshRenderer>().material.color = AppConst.m_STrapColors[m_colorInd];
@@ -80,7 +80,7 @@ public class TrapView : MonoBehaviour
         }
 
         this.gameObject.layer = 22;
-        if (!isBt)
+        if (!isBottom)
         {
             this.gameObject.GetComponent<Rigidbody>().useGravity = true;
             this.gameObject.GetComponent<Rigidbody>().isKinematic = false;

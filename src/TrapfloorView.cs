@@ -31,12 +31,12 @@ public class TrapfloorView : MonoBehaviour
     }
 
     /// <summary>
-    /// The floor is finished (isEnd) once every live tile is marked down or has fallen. isHave
+    /// The floor is finished (isEnd) once every live tile is marked down or has fallen. hasBreak
     /// reports a break when any tile is null, deleted or newly fallen.
     /// </summary>
     void isBlock(){
         bool isEnd = true;
-        bool isHave = false;
+        bool hasBreak = false;
         for (int i = 0; i < m_objs.Count; i++)
         {
             if(m_objs[i] != null){
@@ -46,7 +46,7 @@ public class TrapfloorView : MonoBehaviour
                         // at y 10, that is y 8 or lower. m_isDown then stays set.
                         if(m_objs[i].transform.position.y <= (this.transform.position.y-2)){
                             m_objs[i].m_isDown = true;
-                            isHave = true;
+                            hasBreak = true;
                         }else{
                             isEnd = false;
                             break;
@@ -55,10 +55,10 @@ public class TrapfloorView : MonoBehaviour
 
                     }
                 }else{
-                    isHave = true;
+                    hasBreak = true;
                 }
             }else{
-                isHave = true;
+                hasBreak = true;
             }
             
         }
@@ -72,18 +72,18 @@ public class TrapfloorView : MonoBehaviour
                     if(!m_objs[i].m_isDel){
                         if(!m_objs[i].m_isDown){
                             if(m_objs[i].transform.position.y <= (this.transform.position.y-2)){
-                                isHave = true;
+                                hasBreak = true;
                                 break;
                             }
                         }else{
 
                         }
                     }else{
-                        isHave = true;
+                        hasBreak = true;
                         break;
                     }
                 }else{
-                    isHave = true;
+                    hasBreak = true;
                     break;
                 }
             }
@@ -97,7 +97,7 @@ public class TrapfloorView : MonoBehaviour
             m_TrapGroupView.delFloor(this);
         }
 
-        if(isHave){
+        if(hasBreak){
             m_TrapGroupView.breakFloor(this);
         }
     }
