@@ -303,8 +303,7 @@ public class MainGameView : MonoBehaviour {
                 m_WinView.showEf();
 
 
-                // OnPause is called more than once in this path. It appears to store the progress,
-                // since it follows the changes to m_missInd and the high score.
+                // OnPause, called more than once in this path, saves the progress.
                 Util.Singleton<GameManager>.Instance.OnPause();
 
                 // 结束摄像机动作
